@@ -1,0 +1,5 @@
+// The start: runs the program's code.
+internal static class Program
+{
+  private static void Main() => _SmallBasicProgram._Main();
+}
