@@ -104,8 +104,7 @@ using Microsoft.SmallBasic.Library;
         if (Primitive.ConvertToBoolean(stro == (Primitive) ""))
           break;
         razbor();
-        // Row j holds the fields just split; razbor never clears mas, so a row with fewer fields
-        // than the one before keeps that row's trailing values.
+        // Row j holds the fields just split.
         dat = Primitive.SetArrayValue(mas, dat, j);
       }
       // kol is the header row's field count minus one, so column kol+1 is taken to be the yearly
@@ -118,6 +117,7 @@ using Microsoft.SmallBasic.Library;
 
     internal static void razbor()
     {
+      mas = (Primitive) "";
       i = (Primitive) 0.0;
       while (true)
       {

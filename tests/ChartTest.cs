@@ -23,6 +23,15 @@ public class ChartTest
     AssertChart(Run(Table + "\n17\t90\t90\t90\t900\n"));
   }
 
+  [Fact]
+  public void AShortRowLeavesItsMissingFieldsEmpty()
+  {
+    // 2016 holds only its first currency; 2015's 30 would fill the second one's place at
+    // x 30 + 5 * 96 + 3 * 96 to the top of the 30 scale.
+    var picture = Run("Год\tA\tB\tC\tСумма\n15\t20\t30\t10\t100\n16\t25\n");
+    Assert.Equal(Color.White.ToArgb(), picture.GetPixel(798 + 48, 340).ToArgb());
+  }
+
   private static void AssertChart(Bitmap picture)
   {
     // The first currency of 2015: 20 of 40 is 300 px high, at x 222 (x0 30 + slot 2 of 96).
