@@ -216,8 +216,8 @@ using Microsoft.SmallBasic.Library;
       max1 = Math.Ceiling(max1 / (Primitive) 10.0) * (Primitive) 10.0;
       max2 = Math.Ceiling(max2 / (Primitive) 10.0) * (Primitive) 10.0;
       // Rounding min2 down and max2 up makes max2-min2 a multiple of 10, so the right scale ticks
-      // fall on step 10. If all totals lie in one decade range... equal rounded bounds would make
-      // the divisor zero.
+      // fall on step 10. When every total is the same multiple of 10, the rounded bounds are equal
+      // and the divisor is zero.
       min2 = Math.Floor(min2 / (Primitive) 10.0) * (Primitive) 10.0;
       xx = (Primitive) 1.5 * x0 + wirkol * (kol + (Primitive) 1.0) * (god - (Primitive) 1.0);
       yy = y0 - vysota;
